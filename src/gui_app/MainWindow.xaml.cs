@@ -634,8 +634,5 @@ namespace VelreNia
         internal TextBlock TxtDangerRecLabel;
         internal TextBlock TxtDangerRecommendation;
         internal Button BtnCloseDangerModal;
-
-        [DllImport("psapi.dll")]
-        static extern int EmptyWorkingSet(IntPtr hwProc);
     }
 }

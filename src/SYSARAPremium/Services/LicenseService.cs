@@ -243,7 +243,7 @@ namespace VelreNia.Services
 
             try
             {
-                string url = "https://licensing.example/api/license/validate";
+                string url = (Environment.GetEnvironmentVariable("SYSARA_LICENSE_URL") ?? "https://licensing.example") + "/api/license/validate";
                 var requestBody = JsonSerializer.Serialize(new { key = cleanKey, hwid = hwid });
                 var content = new StringContent(requestBody, Encoding.UTF8, "application/json");
 
@@ -321,7 +321,7 @@ namespace VelreNia.Services
             LicenseValidationResult result = new LicenseValidationResult { Hwid = hwid };
             try
             {
-                string url = "https://licensing.example/api/license/bind-hwid";
+                string url = (Environment.GetEnvironmentVariable("SYSARA_LICENSE_URL") ?? "https://licensing.example") + "/api/license/bind-hwid";
                 var requestBody = JsonSerializer.Serialize(new { key = licenseKey.Trim(), hwid = hwid });
                 var content = new StringContent(requestBody, Encoding.UTF8, "application/json");
 

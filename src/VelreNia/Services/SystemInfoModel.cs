@@ -16,6 +16,7 @@ namespace VelreNia.Services
         public string RamType { get; set; } = "DDR4";
 
         public string StorageType { get; set; } = "SSD";
+        public bool IsHddPrimary => StorageType.Contains("HDD", StringComparison.OrdinalIgnoreCase);
         public string DeviceType { get; set; } = "Desktop";
 
         public string OsName { get; set; } = "Windows 10/11";
