@@ -168,7 +168,7 @@ namespace VelreNia
             if (index < 0) return;
 
             if (sender == BtnOpenWinUpdate) UpdateWinUpdateStatus();
-            else if (sender == BtnOpenPower) WithInitGuard(RestorePowerSavingState);
+            else if (sender == BtnOpenPower) RestorePowerSavingState();
             else if (sender == BtnOpenWinSecurity) UpdateWinSecurityStatus();
             else if (sender == BtnOpenVisual) RestoreVisualState();
             else if (sender == BtnOpenUac) RestoreUacState();

@@ -23,6 +23,20 @@ public partial class MainWindow
 
     private async void MainWindow_Loaded(object sender, RoutedEventArgs e)
     {
+        _isInitializing = true;
+        try
+        {
+            LocalizationService.SetLanguage(SettingsService.Current.Language);
+            ThemeService.ApplyTheme(SettingsService.Current.Theme);
+            RadioLangId.IsChecked = LocalizationService.CurrentLanguage == "ID";
+            RadioLangEn.IsChecked = RadioLangId.IsChecked != true;
+            RadioThemeLight.IsChecked = ThemeService.CurrentTheme == "Light";
+            RadioThemeDark.IsChecked = RadioThemeLight.IsChecked != true;
+            UpdateLicenseBadge(LicenseService.IsPremium, LicenseService.CurrentPlan);
+            ApplyLocalization();
+        }
+        catch { }
+
         try
         {
             _sysInfo = await Task.Run(HardwareService.GetSystemInfo);
@@ -49,20 +63,6 @@ public partial class MainWindow
             ShowSupport(PanelWifiSection, BadgeWifiUnsupported, net.IsWifiActive);
             ShowSupport(PanelEthernetSection, BadgeEthernetUnsupported, net.IsEthernetActive);
             BadgeOfflineUnsupported.Visibility = net.IsWifiActive || net.IsEthernetActive ? Visibility.Collapsed : Visibility.Visible;
-        }
-        catch { }
-
-        _isInitializing = true;
-        try
-        {
-            LocalizationService.SetLanguage(SettingsService.Current.Language);
-            ThemeService.ApplyTheme(SettingsService.Current.Theme);
-            RadioLangId.IsChecked = LocalizationService.CurrentLanguage == "ID";
-            RadioLangEn.IsChecked = RadioLangId.IsChecked != true;
-            RadioThemeLight.IsChecked = ThemeService.CurrentTheme == "Light";
-            RadioThemeDark.IsChecked = RadioThemeLight.IsChecked != true;
-            UpdateLicenseBadge(LicenseService.IsPremium, LicenseService.CurrentPlan);
-            ApplyLocalization();
         }
         catch { }
 
