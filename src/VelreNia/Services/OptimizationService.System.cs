@@ -69,8 +69,8 @@ namespace VelreNia.Services
 
         // Values set on every matching subkey (TCP interfaces, network adapter driver keys). On revert ints are deleted and driver
         // strings get the driver's own default (Ndi\Params\<name>\default); strings are only written where the driver offers them.
-        private static readonly (string Name, object Opt)[] NagleValues = [("TcpAckFrequency", 1), ("TCPNoDelay", 1)];
-        private static readonly (string Name, object Opt)[] AckValues = [("TcpDelAckTicks", 0)];
+        private static readonly (string Name, object Opt)[] NagleValues = [("TCPNoDelay", 1)];
+        private static readonly (string Name, object Opt)[] AckValues = [("TcpAckFrequency", 1), ("TcpDelAckTicks", 0)];
         private static readonly (string Name, object Opt)[] WifiValues = [("*PacketCoalescing", "0"), ("RoamAggressiveness", "0"), ("MIMOPowerSaveMode", "3"), ("PnPCapabilities", 24)];
         private static readonly (string Name, object Opt)[] EthernetPowerValues =
             [("*EEE", "0"), ("EEELinkAdvertisement", "0"), ("AdvancedEEE", "0"), ("EnableGreenEthernet", "0"), ("GigaLite", "0"), ("PowerSavingMode", "0"), ("ULPMode", "0"), ("PnPCapabilities", 24)];
@@ -194,8 +194,8 @@ namespace VelreNia.Services
         public static Task ApplyNetworkThrottlingAsync(bool enable) => ApplyRegAsync("Network Throttling Index", enable, NetThrottlingValues);
         public static Task ApplyMaxUserPortAsync(bool enable) => ApplyRegAsync("Network MaxUserPort", enable, MaxUserPortValues);
         public static Task ApplyTimedWaitDelayAsync(bool enable) => ApplyRegAsync("Network TcpTimedWaitDelay", enable, TimedWaitValues);
-        public static Task ApplyNagleAlgorithmAsync(bool enable) => ApplySubKeysAsync("Network Nagle Off (TcpAckFrequency, TCPNoDelay)", enable, TcpInterfacesPath, _ => true, NagleValues);
-        public static Task ApplyAckFrequencyAsync(bool enable) => ApplySubKeysAsync("Network Delayed ACK Off (TcpDelAckTicks)", enable, TcpInterfacesPath, _ => true, AckValues);
+        public static Task ApplyNagleAlgorithmAsync(bool enable) => ApplySubKeysAsync("Network Nagle Off (TCPNoDelay)", enable, TcpInterfacesPath, _ => true, NagleValues);
+        public static Task ApplyAckFrequencyAsync(bool enable) => ApplySubKeysAsync("Network Delayed ACK Off (TcpAckFrequency, TcpDelAckTicks)", enable, TcpInterfacesPath, _ => true, AckValues);
         public static Task ApplyWifiOptimizationAsync(bool enable) => ApplySubKeysAsync("Wi-Fi Low Latency", enable, NetAdapterClassPath, k => IsNetAdapter(k, true), WifiValues);
         public static Task ApplyEthernetPowerSavingAsync(bool enable) =>
             ApplySubKeysAsync("Ethernet Power Saving Off", enable, NetAdapterClassPath, k => IsNetAdapter(k, false), EthernetPowerValues);

@@ -68,7 +68,6 @@ namespace VelreNia.Services
         private static readonly (string Name, int Opt, int? Def)[] AmdUlpsValues = [("EnableUlps", 0, 1)];
         private static readonly (string Name, int Opt, int? Def)[] AmdThermalValues = [("PP_ThermalAutoThrottlingEnable", 0, 1)];
         private static readonly (string Name, int Opt, int? Def)[] AmdDeLagValues = [("KMD_DeLagEnabled", 1, 0)];
-        private static readonly (string Name, int Opt, int? Def)[] AmdLogValues = [("DisableDMACopy", 1, null), ("StutterMode", 0, null)];
         private static readonly (string Name, int Opt, int? Def)[] IntelPowerValues = [("Disable_OverlayDSQualityEnhancement", 1, null)];
 
         private static readonly RegValue[] PagingValues = [(Registry.LocalMachine, MemoryPath, "DisablePagingExecutive", 1, 0)];
@@ -76,6 +75,7 @@ namespace VelreNia.Services
         private static readonly RegValue[] Ntfs83Values = [(Registry.LocalMachine, FileSystemPath, "NtfsDisable8dot3NameCreation", 1, 2)];
         private static readonly RegValue[] NtfsMemoryValues = [(Registry.LocalMachine, FileSystemPath, "NtfsMemoryUsage", 2, 1)];
         private static readonly RegValue[] SysMainValues = [(Registry.LocalMachine, @"SYSTEM\CurrentControlSet\Services\SysMain", "Start", 4, 2)];
+        private static readonly RegValue[] AmdLogValues = [(Registry.LocalMachine, @"SYSTEM\CurrentControlSet\Services\amdlog", "Start", 4, 2)];
         private static RegValue[] SvcHostValues(int ramGb) => [(Registry.LocalMachine, ControlPath, "SvcHostSplitThresholdInKB", ramGb * 1024 * 1024, 3670016)];
 
         // Write cache on + buffer flushing off for every disk device (Services\disk\Enum lists their instance paths).
@@ -229,7 +229,8 @@ namespace VelreNia.Services
         public static Task ApplyAmdUlpsAsync(bool enable) => ApplyAdapterAsync("AMD ULPS Off", enable, AmdPattern, AmdUlpsValues);
         public static Task ApplyAmdThermalAsync(bool enable) => ApplyAdapterAsync("AMD Thermal Auto Throttling Off", enable, AmdPattern, AmdThermalValues);
         public static Task ApplyAmdDeLagAsync(bool enable) => ApplyAdapterAsync("AMD Anti-Lag (KMD_DeLagEnabled)", enable, AmdPattern, AmdDeLagValues);
-        public static Task ApplyAmdLogAsync(bool enable) => ApplyAdapterAsync("AMD Driver DMA Copy / Stutter Mode", enable, AmdPattern, AmdLogValues);
+        public static Task ApplyAmdLogAsync(bool enable) =>
+            ApplyTweakAsync("AMD Log Utility Service Off", enable, () => SetServiceStarts([("amdlog", enable ? "disabled" : "auto")]));
         public static Task ApplyIntelVramAsync(bool enable) => ApplyRegAsync("Intel Dedicated VRAM Segment", enable, IntelVramValues);
         public static Task ApplyIntelPowerAsync(bool enable) => ApplyAdapterAsync("Intel Display Power Features", enable, "Intel", IntelPowerValues);
 
@@ -263,7 +264,7 @@ namespace VelreNia.Services
             AmdUlpsDisabled = AdapterSet(AmdPattern, AmdUlpsValues),
             AmdThermalBypassed = AdapterSet(AmdPattern, AmdThermalValues),
             AmdDeLagOptimized = AdapterSet(AmdPattern, AmdDeLagValues),
-            AmdLogDisabled = AdapterSet(AmdPattern, AmdLogValues),
+            AmdLogDisabled = RegSet(AmdLogValues),
             IntelVramAllocated = RegSet(IntelVramValues),
             IntelPowerOptimized = AdapterSet("Intel", IntelPowerValues)
         };
