@@ -13,6 +13,7 @@ namespace VelreNia
                 string lang = RadioLangId.IsChecked == true ? "ID" : "EN";
                 LocalizationService.SetLanguage(lang);
                 ApplyLocalization();
+                UpdateLicenseBadge(LicenseService.IsPremium, LicenseService.CurrentPlan);
                 
                 // Persist settings
                 SettingsService.SaveSettings(lang, SettingsService.Current.Theme);
