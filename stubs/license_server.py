@@ -5,8 +5,9 @@ POST /api/license/validate   {"key", "hwid"} -> {"valid": false, "reason": "Lice
 POST /api/license/bind-hwid  {"key", "hwid"} -> {"success": false, "message": "..."}
 Usage: python3 license_server.py [PORT]   (0 or none: a free port); prints the port, then serves on 127.0.0.1.
 """
-import json, sys
-from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
+import json
+from http.server import BaseHTTPRequestHandler
+from serve import reply, serve
 
 
 class Handler(BaseHTTPRequestHandler):
@@ -22,14 +23,7 @@ class Handler(BaseHTTPRequestHandler):
             answer = {"success": False, "message": f"Key {key} cannot be bound to device {hwid}."}
         else:
             return self.send_error(404)
-        data = json.dumps(answer).encode()
-        self.send_response(200)
-        self.send_header("Content-Type", "application/json")
-        self.send_header("Content-Length", str(len(data)))
-        self.end_headers()
-        self.wfile.write(data)
+        reply(self, json.dumps(answer).encode())
 
 
-server = ThreadingHTTPServer(("127.0.0.1", int(sys.argv[1]) if len(sys.argv) > 1 else 0), Handler)
-print(server.server_address[1], flush=True)
-server.serve_forever()
+serve(Handler)
