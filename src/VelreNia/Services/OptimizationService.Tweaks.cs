@@ -197,11 +197,20 @@ namespace VelreNia.Services
             return m.Success ? m.Value : null;
         }
 
+        private static string _activeSchemeGuid = "", _activeSchemeName = "Unknown";
+
+        // Called by the live monitor every 2 s: powercfg runs only when the active scheme (a registry read) has changed.
         public static string GetActivePowerPlanName()
         {
             try
             {
-                return ParsePowerPlanName(RunCommand("powercfg", "/getactivescheme"));
+                string guid = Registry.GetValue($@"HKEY_LOCAL_MACHINE\{PowerPath}\User\PowerSchemes", "ActivePowerScheme", null) as string ?? "";
+                if (guid.Length == 0 || guid != _activeSchemeGuid)
+                {
+                    _activeSchemeName = ParsePowerPlanName(RunCommand("powercfg", "/getactivescheme"));
+                    _activeSchemeGuid = guid;
+                }
+                return _activeSchemeName;
             }
             catch
             {
