@@ -97,12 +97,7 @@ public partial class MainWindow
 
     private void LoggerService_OnLogAdded(string line)
     {
-        Dispatcher.BeginInvoke(() =>
-        {
-            if (TxtLogsContent == null) return;
-            TxtLogsContent.AppendText(line + Environment.NewLine);
-            TxtLogsContent.ScrollToEnd();
-        });
+        Dispatcher.BeginInvoke(() => RefreshLogsView());
     }
 
     private void RefreshLogsView()
@@ -263,9 +258,10 @@ public partial class MainWindow
             }
             else if (info.HasUpdate)
             {
+                string latest = info.LatestVersion.Trim().TrimStart('v', 'V');
                 string message = id
-                    ? $"Versi baru tersedia: v{info.LatestVersion} (saat ini v{UpdateService.CurrentVersion})\nTanggal rilis: {info.ReleaseDate}\n\n{info.Changelog}\n\nUnduh sekarang?"
-                    : $"A new version is available: v{info.LatestVersion} (current v{UpdateService.CurrentVersion})\nRelease date: {info.ReleaseDate}\n\n{info.Changelog}\n\nDownload now?";
+                    ? $"Versi baru tersedia: v{latest} (saat ini v{UpdateService.CurrentVersion})\nTanggal rilis: {info.ReleaseDate}\n\n{info.Changelog}\n\nUnduh sekarang?"
+                    : $"A new version is available: v{latest} (current v{UpdateService.CurrentVersion})\nRelease date: {info.ReleaseDate}\n\n{info.Changelog}\n\nDownload now?";
                 if (MessageBox.Show(message, "SYSARA Update", MessageBoxButton.YesNo, MessageBoxImage.Information) == MessageBoxResult.Yes)
                 {
                     UpdateService.OpenDownloadPage(info.DownloadUrl);
