@@ -70,6 +70,10 @@ namespace VelreNia
                     "Semua opsi RAM & Disk yang dipilih berhasil diterapkan ke sistem!" :
                     "All selected RAM & Disk optimizations applied to system successfully!", "RAM & Disk Optimization", MessageBoxButton.OK, MessageBoxImage.Information);
             }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Error applying RAM & Disk settings: " + ex.Message, "RAM & Disk Optimization", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
             finally
             {
                 if (btn != null) btn.IsEnabled = true;
@@ -167,6 +171,10 @@ namespace VelreNia
                 MessageBox.Show(LocalizationService.CurrentLanguage == "ID" ?
                     "Seluruh pengaturan RAM & Disk berhasil dikembalikan ke default Windows!" :
                     "All RAM & Disk settings successfully restored to Windows default!", "RAM & Disk Optimization", MessageBoxButton.OK, MessageBoxImage.Information);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Error reverting RAM & Disk settings: " + ex.Message, "RAM & Disk Optimization", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
             finally
             {

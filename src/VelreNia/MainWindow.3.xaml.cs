@@ -177,6 +177,10 @@ public partial class MainWindow
             ToastManager.Show(LocalizationService.CurrentLanguage == "ID" ? "Pengaturan RAM & Disk berhasil diterapkan!" : "RAM & Disk settings applied successfully!", ToastType.Success);
             SfxManager.PlaySuccess();
         }
+        catch (Exception ex)
+        {
+            System.Windows.MessageBox.Show("Error applying RAM & Disk settings: " + ex.Message, "RAM & Disk Optimization", MessageBoxButton.OK, MessageBoxImage.Warning);
+        }
         finally
         {
             if (sender is System.Windows.Controls.Button btnFin) btnFin.IsEnabled = true;
@@ -205,6 +209,10 @@ public partial class MainWindow
 
             RefreshLogsView();
             ToastManager.Show(LocalizationService.CurrentLanguage == "ID" ? "Seluruh pengaturan RAM & Disk berhasil dikembalikan ke default Windows!" : "All RAM & Disk settings successfully restored to Windows default!", ToastType.Success);
+        }
+        catch (Exception ex)
+        {
+            System.Windows.MessageBox.Show("Error reverting RAM & Disk settings: " + ex.Message, "RAM & Disk Optimization", MessageBoxButton.OK, MessageBoxImage.Warning);
         }
         finally
         {

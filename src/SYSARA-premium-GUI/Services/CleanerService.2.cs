@@ -160,6 +160,7 @@ namespace VelreNia.Services
                     // Restart services
                     RunSilentCmd("net start dosvc");
                     RunSilentCmd("net start bits");
+                    RunSilentCmd("net start UsoSvc");
                     RunSilentCmd("net start wuauserv");
                 }
 
