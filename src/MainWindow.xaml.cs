@@ -1,167 +1,70 @@
-using System.Reflection;
+using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Markup;
-
-namespace VelreNia
+using System.Windows.Threading;
+using System.Diagnostics;
+using VelreNia.Services;
+using VelreNia.Views;
+namespace VelreNia;
+public partial class MainWindow : Window
 {
-    public partial class MainWindow
+    [System.Runtime.InteropServices.DllImport("psapi.dll")]
+    static extern int EmptyWorkingSet(IntPtr hwProc);
+
+    /// <summary>
+    /// Συμπιέζει τη μνήμη της τρέχουσας διεργασίας (πλήρες GC και EmptyWorkingSet).
+    /// </summary>
+    public static void TrimMemoryProcess()
     {
-        private void InitializeComponent()
+        try
         {
-            Title = "SYSARA Premium";
-            Width = 1280;
-            Height = 800;
-            WindowStyle = WindowStyle.None;
-            ResizeMode = ResizeMode.CanMinimize;
-            WindowStartupLocation = WindowStartupLocation.CenterScreen;
-            SetResourceReference(BackgroundProperty, "BgDarkBrush");
-
-            using var stream = typeof(MainWindow).Assembly.GetManifestResourceStream("MainWindow.xaml")!;
-            var root = (FrameworkElement)XamlReader.Load(stream);
-            Content = root;
-            foreach (var field in typeof(MainWindow).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-            {
-                if (field.IsAssembly && typeof(DependencyObject).IsAssignableFrom(field.FieldType))
-                {
-                    field.SetValue(this, root.FindName(field.Name));
-                }
-            }
-
-            // Header and navigation
-            ((UIElement)root.FindName("TitleBar")).MouseDown += TitleBar_MouseDown;
-            ((Button)root.FindName("BtnMinimize")).Click += BtnMinimize_Click;
-            ((Button)root.FindName("BtnClose")).Click += BtnClose_Click;
-            BtnHeaderUpgrade.Click += BtnHeaderUpgrade_Click;
-            foreach (var nav in new[] { NavDashboard, NavCpu, NavGpu, NavRamDisk, NavNetwork, NavInput, NavBcd, NavCleaner, NavStartup,
-                NavOthers, NavRestore, NavLicense, NavLogs, NavSettings })
-            {
-                nav.Checked += Nav_Checked;
-            }
-
-            // Dashboard
-            BtnFlushRam.Click += BtnFlushRam_Click;
-            ((Button)root.FindName("BtnSwitchPowerPlan")).Click += BtnSwitchPowerPlan_Click;
-
-            // CPU
-            OnToggle(CpuToggle_Changed, ChkCpuSysResponsiveness, ChkCpuNetThrottlingIndex, ChkCpuGameTaskPriority, ChkCpuPowerThrottling,
-                ChkCpuQuantum, ChkCpuDistributeTimers, ChkCpuTimerCoalescing, ChkCpuEnergyPolling, ChkCpuPackageIdle);
-            BtnPowerHighPerf.Click += BtnPowerHighPerf_Click;
-            BtnPowerTgpUltimate.Click += BtnPowerTgpUltimate_Click;
-            BtnPowerBalanced.Click += BtnPowerBalanced_Click;
-            BtnApplySelectedCpu.Click += BtnApplySelectedCpu_Click;
-            BtnRevertAllCpu.Click += BtnRevertAllCpu_Click;
-
-            // GPU
-            OnToggle(GpuToggle_Changed, ChkGpuHags, ChkGpuGameMode, ChkGpuGameDvr, ChkGpuD3dLowLatency, ChkGpuFseBehavior, ChkGpuD3d12Pipeline,
-                ChkGpuNvPstate, ChkGpuNvPowerSaving, ChkGpuNvLatency, ChkGpuNvEnergy, ChkGpuAmdUlps, ChkGpuAmdThermal, ChkGpuAmdDeLag,
-                ChkGpuAmdLog, ChkGpuIntelVram, ChkGpuIntelPower);
-            BtnApplySelectedGpu.Click += BtnApplySelectedGpu_Click;
-            BtnRevertAllGpu.Click += BtnRevertAllGpu_Click;
-
-            // RAM and disk
-            OnToggle(RamDiskToggle_Changed, ChkRamSvcHost, ChkRamPaging, ChkRamLargeCache, ChkRamCompression, ChkDiskSsdPower,
-                ChkDiskWriteCache, ChkDiskNtfs83, ChkDiskNtfsMem, ChkDiskHddSysMain);
-            BtnApplySelectedRamDisk.Click += BtnApplySelectedRamDisk_Click;
-            BtnRevertAllRamDisk.Click += BtnRevertAllRamDisk_Click;
-
-            // Network
-            OnToggle(NetworkToggle_Changed, ChkNetThrottling, ChkNetMaxPort, ChkNetTimedWait, ChkNetNagle, ChkNetAckFreq, ChkNetWifiBoost,
-                ChkNetEthernetPower, ChkNetEthernetIntr);
-            BtnApplySelectedNet.Click += BtnApplySelectedNet_Click;
-            BtnRevertAllNet.Click += BtnRevertAllNet_Click;
-
-            // Input
-            OnToggle(InputToggle_Changed, ChkInputMouseQueue, ChkInputKbdQueue, ChkInputCsrss, ChkInputUsbSleep, ChkInputDriverPri,
-                ChkInputKeyboard, ChkInputMouseCurve, ChkInputFilterKeys);
-            BtnApplySelectedInput.Click += BtnApplySelectedInput_Click;
-            BtnRevertAllInput.Click += BtnRevertAllInput_Click;
-
-            // Boot configuration
-            OnToggle(BcdToggle_Changed, ChkBcdDynamicTick, ChkBcdPlatformTick, ChkBcdHypervisor, ChkBcdQuietBoot, ChkBcdTimeout,
-                ChkBcdTscSync, ChkBcdBootStatus);
-            BtnApplySelectedBcd.Click += BtnApplySelectedBcd_Click;
-            BtnRevertAllBcd.Click += BtnRevertAllBcd_Click;
-
-            // Cleaner and startup
-            BtnSelectAllClean.Click += BtnSelectAllClean_Click;
-            BtnDeselectAllClean.Click += BtnDeselectAllClean_Click;
-            BtnRunClean.Click += BtnRunClean_Click;
-            BtnScanStartup.Click += BtnScanStartup_Click;
-
-            // Others hub and sub pages
-            foreach (var open in new[] { BtnOpenWinUpdate, BtnOpenPower, BtnOpenServices, BtnOpenWinSecurity, BtnOpenVisual, BtnOpenUac, BtnOpenNvidia })
-            {
-                open.Click += BtnOpenOthersPage_Click;
-            }
-            foreach (var back in new[] { BtnBackToOthers, BtnBackToOthers_Power, BtnBackToOthers_Services, BtnBackToOthers_Security,
-                BtnBackToOthers_Visual, BtnBackToOthers_Uac, BtnBackToOthers_Nvidia })
-            {
-                back.Click += BtnBackToOthers_Click;
-            }
-            BtnWubLock.Click += BtnWubLock_Click;
-            BtnWubUnlock.Click += BtnWubUnlock_Click;
-            BtnLaunchWub.Click += BtnLaunchWub_Click;
-            BtnApplySelectedPower.Click += BtnApplySelectedPower_Click;
-            BtnRevertAllPower.Click += BtnRevertAllPower_Click;
-            BtnApplyBasicServices.Click += BtnApplyBasicServices_Click;
-            BtnApplyStandardServices.Click += BtnApplyStandardServices_Click;
-            BtnRevertAllServices.Click += BtnRevertAllServices_Click;
-            BtnDisableSecurity.Click += BtnDisableSecurity_Click;
-            BtnRevertSecurity.Click += BtnRevertSecurity_Click;
-            BtnApplyVisual.Click += BtnOptApplyVisual_Click;
-            BtnRevertVisual.Click += BtnRevertVisual_Click;
-            BtnLaunchPerfOptions.Click += BtnLaunchPerfOptions_Click;
-            OnToggle(ChkOptimization_Changed, ChkUacDisable, ChkUacNoBlackScreen);
-            BtnApplyUac.Click += BtnOptApplyUac_Click;
-            BtnRevertUac.Click += BtnRevertUac_Click;
-            BtnApplyNvidiaSettings.Click += BtnApplyNvidiaSettings_Click;
-
-            // Restore, license, logs, settings
-            BtnCreateRestoreTab.Click += BtnCreateRestoreTab_Click;
-            BtnOpenSystemRestore.Click += BtnOpenSystemRestore_Click;
-            BtnValidateLic.Click += BtnValidateLic_Click;
-            BtnRemoveLic.Click += BtnRemoveLic_Click;
-            BtnRefreshLogs.Click += BtnRefreshLogs_Click;
-            RadioLangEn.Checked += Language_Changed;
-            RadioLangId.Checked += Language_Changed;
-            RadioThemeDark.Checked += Theme_Changed;
-            RadioThemeLight.Checked += Theme_Changed;
-            BtnCheckUpdates.Click += BtnCheckUpdates_Click;
-            BtnViewChangelog.Click += BtnViewChangelog_Click;
-
-            // Overlays
-            BtnCloseChangelog.Click += BtnCloseChangelog_Click;
-            BtnModalActivate.Click += BtnModalActivate_Click;
-            BtnModalBuy.Click += BtnModalBuy_Click;
-            BtnModalFree.Click += BtnModalFree_Click;
-            BtnModalClose.Click += BtnModalClose_Click;
-            BtnCloseDangerModal.Click += BtnCloseDangerModal_Click;
-            AttachDangerInfo(root);
+            GC.Collect(2, GCCollectionMode.Forced, true, true);
+            GC.WaitForPendingFinalizers();
+            GC.Collect(2, GCCollectionMode.Forced, true, true);
+            using var proc = Process.GetCurrentProcess();
+            EmptyWorkingSet(proc.Handle);
         }
+        catch { }
+    }
 
-        private static void OnToggle(RoutedEventHandler handler, params CheckBox[] boxes)
+    private bool _isInitializing = true;
+
+    public MainWindow()
+    {
+        _isInitializing = true;
+        InitializeComponent();
+
+        // IMMEDIATE PAINT: Εφαρμογή cached license badge πριν το Loaded event
+        // Αυτό εξαλείφει το badge flicker στο πρώτο frame
+        try
         {
-            foreach (var box in boxes)
+            LicenseService.InitializeCachedLicenseState();
+            var cached = LicenseService.GetSavedLicenseRecord();
+            if (cached != null)
             {
-                box.Checked += handler;
-                box.Unchecked += handler;
+                UpdateLicenseBadge(true, cached.Plan);
+            }
+            else
+            {
+                UpdateLicenseBadge(false, "Free");
             }
         }
+        catch { }
 
-        private void AttachDangerInfo(object node)
+        Loaded += MainWindow_Loaded;
+        
+        // Subscribe στο LicenseService event
+        LicenseService.OnLicenseStateChanged += LicenseService_OnLicenseStateChanged;
+        
+        // AUTO-RECONNECT: Παρακολούθηση αλλαγών δικτύου (Offline → Online)
+        try
         {
-            if (node is Button { Tag: string } info)
-            {
-                info.Click += BtnDangerInfo_Click;
-            }
-            if (node is DependencyObject parent)
-            {
-                foreach (object child in LogicalTreeHelper.GetChildren(parent))
-                {
-                    AttachDangerInfo(child);
-                }
-            }
+            System.Net.NetworkInformation.NetworkChange.NetworkAvailabilityChanged += OnNetworkChanged;
+            System.Net.NetworkInformation.NetworkChange.NetworkAddressChanged += OnNetworkChanged;
         }
+        catch { }
+        
+        // Offline License Heartbeat
+        StartOfflineHeartbeatTimer();
     }
 }
