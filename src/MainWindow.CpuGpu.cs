@@ -161,7 +161,7 @@ namespace VelreNia
             }
 
             // Trim memory footprint after each navigation cycle
-            TrimMemoryProcess();
+            TrimProcessMemory();
         }
 
         private async void CpuToggle_Changed(object sender, RoutedEventArgs e)

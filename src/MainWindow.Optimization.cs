@@ -90,10 +90,10 @@ namespace VelreNia
             if (BtnApplyUac != null) BtnApplyUac.IsEnabled = false;
             try
             {
-                bool dis = ChkUacDisable?.IsChecked ?? false;
-                bool nobs = ChkUacNoBlackScreen?.IsChecked ?? false;
+                bool disableUac = ChkUacDisable?.IsChecked ?? false;
+                bool noBlackScreen = ChkUacNoBlackScreen?.IsChecked ?? false;
 
-                await OptimizationService.ApplyUacAsync(dis, nobs);
+                await OptimizationService.ApplyUacAsync(disableUac, noBlackScreen);
                 RestoreUacState();
 
                 RefreshLogsView();

@@ -657,13 +657,13 @@ public partial class MainWindow
         }
     }
 
-    private void ShowResultToast(string title, bool isSuccess)
+    private void ShowResultMessage(string featureName, bool isSuccess)
     {
         RefreshLogsView();
         if (isSuccess)
         {
             System.Windows.MessageBox.Show(
-                LocalizationService.CurrentLanguage == "ID" ? $"{title} berhasil diterapkan ke sistem!" : $"{title} applied to system successfully!",
+                LocalizationService.CurrentLanguage == "ID" ? $"{featureName} berhasil diterapkan ke sistem!" : $"{featureName} applied to system successfully!",
                 "SYSARA Premium", 
                 MessageBoxButton.OK, 
                 MessageBoxImage.Information
@@ -672,7 +672,7 @@ public partial class MainWindow
         else
         {
             System.Windows.MessageBox.Show(
-                LocalizationService.CurrentLanguage == "ID" ? $"Gagal menerapkan {title}. Pastikan aplikasi dijalankan sebagai Administrator." : $"Failed to apply {title}. Ensure the app is run as Administrator.", 
+                LocalizationService.CurrentLanguage == "ID" ? $"Gagal menerapkan {featureName}. Pastikan aplikasi dijalankan sebagai Administrator." : $"Failed to apply {featureName}. Ensure the app is run as Administrator.", 
                 "SYSARA Premium", 
                 MessageBoxButton.OK, 
                 MessageBoxImage.Warning

@@ -16,9 +16,9 @@ namespace VelreNia
 
         private async void BtnRunClean_Click(object sender, RoutedEventArgs e)
         {
-            bool[] c = new[] { ChkUserTemp, ChkWinTemp, ChkWinLogs, ChkThumbCache, ChkRecycle, ChkPrefetch, ChkWinUpdate, ChkDns, ChkSsdTrim }
+            bool[] selected = new[] { ChkUserTemp, ChkWinTemp, ChkWinLogs, ChkThumbCache, ChkRecycle, ChkPrefetch, ChkWinUpdate, ChkDns, ChkSsdTrim }
                 .Select(chk => chk?.IsChecked == true).ToArray();
-            if (!c.Contains(true))
+            if (!selected.Contains(true))
             {
                 MessageBox.Show(LocalizationService.CurrentLanguage == "ID" ? "Pilih minimal satu kategori untuk dibersihkan!" : "Please select at least one category to clean!",
                     "Deep Cleaner", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -28,16 +28,16 @@ namespace VelreNia
             BtnRunClean.IsEnabled = false;
             try
             {
-                Action<CleanerProgress> show = p =>
+                Action<CleanerProgress> showProgress = p =>
                 {
                     CleanerProgressBar.Value = p.Percentage;
                     TxtCleanerStatus.Text = p.CurrentTask;
                     TxtCleanedFilesCount.Text = p.FilesDeleted.ToString();
                     TxtCleanedSpaceCount.Text = $"{p.BytesFreed / (1024.0 * 1024.0):F2} MB";
                 };
-                show(new CleanerProgress());
-                var result = await CleanerService.RunDeepCleanAsync(c[0], c[1], c[2], c[3], c[4], c[5], c[6], c[7], c[8], new Progress<CleanerProgress>(show));
-                show(result);
+                showProgress(new CleanerProgress());
+                var result = await CleanerService.RunDeepCleanAsync(selected[0], selected[1], selected[2], selected[3], selected[4], selected[5], selected[6], selected[7], selected[8], new Progress<CleanerProgress>(showProgress));
+                showProgress(result);
 
                 double mb = result.BytesFreed / (1024.0 * 1024.0);
                 RefreshLogsView();
@@ -348,7 +348,7 @@ namespace VelreNia
             try
             {
                 bool ok = await OptimizationService.ApplyNvidiaSettingsAsync();
-                ShowResultToast("NVIDIA Settings", ok);
+                ShowResultMessage("NVIDIA Settings", ok);
             }
             finally
             {

@@ -9,12 +9,12 @@ namespace VelreNia;
 public partial class MainWindow : Window
 {
     [System.Runtime.InteropServices.DllImport("psapi.dll")]
-    static extern int EmptyWorkingSet(IntPtr hwProc);
+    static extern int EmptyWorkingSet(IntPtr hProcess);
 
     /// <summary>
     /// Συμπιέζει τη μνήμη της τρέχουσας διεργασίας (πλήρες GC και EmptyWorkingSet).
     /// </summary>
-    public static void TrimMemoryProcess()
+    public static void TrimProcessMemory()
     {
         try
         {
