@@ -73,8 +73,7 @@ namespace VelreNia.Services
                     CleanDirectory(@"C:\Windows\Temp", result);
 
                     // C:\ root junk
-                    string[] rootPatterns = new[] { "*.tmp", "*._mp", "*.gid", "*.chk", "*.old", "*.bak" };
-                    CleanPatternFiles(@"C:\", rootPatterns, result);
+                    CleanPatternFiles(@"C:\", new[] { "*.tmp", "*._mp", "*.gid", "*.chk", "*.old", "*.bak" }, result);
 
                     // C:\Windows root junk
                     CleanPatternFiles(@"C:\Windows", new[] { "*.bak", "*.tmp" }, result);

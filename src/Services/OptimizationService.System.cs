@@ -25,7 +25,7 @@ namespace VelreNia.Services
         private const string SubUsb = "2a737441-1930-4402-8d77-b2bebba308a3", UsbSuspend = "48e6b7a6-50f5-4782-a5d4-53bb8f07e226";
         private const string SubPcie = "501a4d13-42af-4429-9fd1-a8218c268e20", Aspm = "ee12f906-d277-404b-b6da-e5fa1a576df5";
 
-        private static readonly RegValue[] NetThrottlingValues = [(Registry.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion\Multimedia\SystemProfile", "NetworkThrottlingIndex", -1, 10)];
+        private static readonly RegValue[] NetThrottlingValues = [(Registry.LocalMachine, SystemProfilePath, "NetworkThrottlingIndex", -1, 10)];
         private static readonly RegValue[] MaxUserPortValues = [(Registry.LocalMachine, TcpParamsPath, "MaxUserPort", 65534, null)];
         private static readonly RegValue[] TimedWaitValues = [(Registry.LocalMachine, TcpParamsPath, "TcpTimedWaitDelay", 30, null)];
         private static readonly RegValue[] CsrssValues = [(Registry.LocalMachine, CsrssPath, "CpuPriorityClass", 4, null), (Registry.LocalMachine, CsrssPath, "IoPriority", 3, null)];

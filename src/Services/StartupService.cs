@@ -110,7 +110,7 @@ namespace VelreNia.Services
                 string cmd = Environment.ExpandEnvironmentVariables(command.Trim());
                 string path = cmd;
                 if (cmd.StartsWith('"')) path = cmd[1..].Split('"')[0];
-                else if (cmd.IndexOf(".exe", StringComparison.OrdinalIgnoreCase) is int exe and >= 0) path = cmd[..(exe + 4)];
+                else if (cmd.IndexOf(".exe", StringComparison.OrdinalIgnoreCase) is int exeIndex and >= 0) path = cmd[..(exeIndex + 4)];
                 if (path.EndsWith(".lnk", StringComparison.OrdinalIgnoreCase))
                 {
                     dynamic shell = Activator.CreateInstance(Type.GetTypeFromProgID("WScript.Shell")!)!;

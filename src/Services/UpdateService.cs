@@ -49,9 +49,9 @@ namespace VelreNia.Services
                     {
                         info.ReleaseDate = rel.GetString() ?? "";
                     }
-                    if (root.TryGetProperty("changelog", out var log))
+                    if (root.TryGetProperty("changelog", out var changelog))
                     {
-                        info.Changelog = log.GetString() ?? "";
+                        info.Changelog = changelog.GetString() ?? "";
                     }
                     if (root.TryGetProperty("download_url", out var dl))
                     {
